@@ -1,0 +1,15 @@
+using System.Configuration;
+
+namespace FT.GenericBL
+{
+    public static class GenericConfigManager
+    {
+        public static string WEBADMIN_CONN_STRING
+        {
+            get
+            {
+                return ConfigurationManager.ConnectionStrings["WebAdmin"].ConnectionString;
+            }
+        }
+    }
+}
