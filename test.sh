@@ -35,6 +35,7 @@ links "('http://localhost:8089/refused'), ('http://localhost:8081/b/{UserID}')"
 get -d UserId=u1
 check "refused: page answers" 200 answer.log
 check "refused: error logged" "SSOLogoutRequest.aspx | SSOLogoutRequest:  | " $log
+check "refused: next endpoint called" "GET /b/u1 " endpoints.log
 
 echo "$pass passed, $fail failed"
 [ "$fail" -eq 0 ]

@@ -66,9 +66,9 @@ public partial class SSOLogoutRequest : BasePageUI
                     {
                         decodedBytes = Convert.FromBase64String(Convert.ToString(Request.QueryString["enct"]));
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message.ToString());
                     }
                     if (decodedBytes != null)
                     {
@@ -130,8 +130,15 @@ public partial class SSOLogoutRequest : BasePageUI
                         oRequest = (HttpWebRequest)WebRequest.Create(rUri);
                         oRequest.Method = "GET";
                         oRequest.ContentType = "application/x-www-form-urlencoded";
-                        HttpWebResponse oResponse = (HttpWebResponse)oRequest.GetResponse();
-                        oResponse.Close();
+                        try
+                        {
+                            HttpWebResponse oResponse = (HttpWebResponse)oRequest.GetResponse();
+                            oResponse.Close();
+                        }
+                        catch (Exception ex)
+                        {
+                            ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message.ToString());
+                        }
                     }
                 }
             }

@@ -8,7 +8,7 @@ namespace FT
     {
         private static readonly object objLock = new object();
 
-        // one line a call in App_Data/ErrorLog.log, which is not served to browsers
+        // App_Data is not served to browsers
         public static void WriteLog(string strFile, string strMethod, string strMessage)
         {
             string strLine = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " | " + strFile + " | " + strMethod + " | " + strMessage + Environment.NewLine;
