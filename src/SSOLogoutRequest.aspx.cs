@@ -68,7 +68,7 @@ public partial class SSOLogoutRequest : BasePageUI
                     }
                     catch (Exception ex)
                     {
-                        ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message.ToString());
+                        ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message);
                     }
                     if (decodedBytes != null)
                     {
@@ -110,7 +110,7 @@ public partial class SSOLogoutRequest : BasePageUI
                 
                 System.Net.HttpWebRequest oRequest = null;
                 Database dbWebAdmin = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING, true);
-                ds = (DataSet)dbWebAdmin.ExecuteDataSet("stp_GetSSOLogOutUrl");
+                ds = dbWebAdmin.ExecuteDataSet("stp_GetSSOLogOutUrl");
                 if (ds != null)
                 {
                     for (int intSsoConfig = 0; intSsoConfig < ds.Tables[0].Rows.Count; intSsoConfig++)
@@ -137,7 +137,7 @@ public partial class SSOLogoutRequest : BasePageUI
                         }
                         catch (Exception ex)
                         {
-                            ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message.ToString());
+                            ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message);
                         }
                     }
                 }
@@ -145,7 +145,7 @@ public partial class SSOLogoutRequest : BasePageUI
         }
         catch (Exception ex)
         {
-            ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message.ToString());
+            ErrorLog.WriteLog("SSOLogoutRequest.aspx", "SSOLogoutRequest: ", ex.Message);
         }
     }
 }
