@@ -115,14 +115,11 @@ public partial class SSOLogoutRequest : BasePageUI
                 {
                     for (int intSsoConfig = 0; intSsoConfig < ds.Tables[0].Rows.Count; intSsoConfig++)
                     {
-                        strLogOutUrl = "";
                         strLogOutUrl = Convert.ToString(ds.Tables[0].Rows[intSsoConfig]["sSSOLink"]).Trim();
                         strLogOutUrl = strLogOutUrl.Replace("{UserID}", Uri.EscapeDataString(strUserID));
                         string strMaskedLogOutUrl = strLogOutUrl.Replace("{SessionId}", "***").Replace("{Product}", Uri.EscapeDataString(strType));
                         strLogOutUrl = strLogOutUrl.Replace("{SessionId}", Uri.EscapeDataString(strSessionId));
                         strLogOutUrl = strLogOutUrl.Replace("{Product}", Uri.EscapeDataString(strType));
-
-                        oRequest = null;
 
                         Uri rUri = new Uri(strLogOutUrl);
                         ErrorLog.WriteLog("SSOLogoutRequest.aspx.cs", "SSOLogoutRequest", "Request Logout Url: " + strMaskedLogOutUrl);
