@@ -64,7 +64,7 @@ public partial class SSOLogoutRequest : BasePageUI
                 {
                     try
                     {
-                        decodedBytes = Convert.FromBase64String(Convert.ToString(Request.QueryString["enct"]));
+                        decodedBytes = Convert.FromBase64String(strEncText);
                     }
                     catch (Exception ex)
                     {
